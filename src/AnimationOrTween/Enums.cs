@@ -1,0 +1,46 @@
+namespace AnimationOrTween
+{
+	/// <summary>
+	/// controls which actions Animation and tween's methods will be invoked on
+	/// </summary>
+	public enum Trigger
+	{
+		OnClick,
+		OnHover,
+		OnPress,
+		OnHoverTrue,
+		OnHoverFalse,
+		OnPressTrue,
+		OnPressFalse,
+		OnActivate,
+		OnActivateTrue,
+		OnActivateFalse,
+		OnDoubleClick,
+		OnSelect,
+		OnSelectTrue,
+		OnSelectFalse
+	}
+
+	public enum EnableCondition
+	{
+		DoNothing,
+		EnableThenPlay,
+	}
+
+	/// <summary>
+	/// Negative and positive values match the matching Direction values.
+	/// </summary>
+	public enum DisableCondition
+	{
+		DisableAfterReverse = -1,
+		DoNotDisable = 0,
+		DisableAfterForward = 1,
+	}
+
+	public enum Direction
+	{
+		Reverse = -1,
+		Toggle = 0,
+		Forward = 1,
+	}
+}
