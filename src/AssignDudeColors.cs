@@ -12,7 +12,7 @@ public class AssignDudeColors : MonoBehaviour {
 	
 	private ColorHolder colorHolder;
 	
-	void Start () {
+	void Awake () {
 		// Needs an object named ColorHolder; it survives loads, so one instance serves every
 		// scene.
 		colorHolder = GameObject.Find("ColorHolder").GetComponent<ColorHolder>();
