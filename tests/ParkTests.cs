@@ -1,13 +1,14 @@
 using UnityEngine;
 using Xunit;
 
-public class ParkTests : PlayTest
+/// <summary>Starts in the park, through level 0's Play button.</summary>
+public abstract class ParkTest : PlayTest
 {
 	protected GameObject player;
 	protected PlayerMove move;
 	protected CharacterController controller;
 
-	public ParkTests()
+	protected ParkTest()
 	{
 		Game.Run("send ColorHolder Play");
 		player = GameObject.Find("Player");
@@ -27,7 +28,10 @@ public class ParkTests : PlayTest
 		Game.Run("key Jump 0");
 		while (controller.isGrounded) Frames(1);
 	}
+}
 
+public class ParkTests : ParkTest
+{
 	[Fact]
 	public void PushMovesAlongTheHeading()
 	{
