@@ -98,7 +98,7 @@ public static class Game
 		holder.topColor = Color.white;
 		holder.bottomColor = new Color(0.2f, 0.2f, 0.6f, 1);
 		holder.boardColor = new Color(0.6f, 0.4f, 0.2f, 1);
-		Dude(null, null);
+		GameObject dude = Dude(null, null);
 		var swatches = new[] {
 			("SkinPale", "skin", new Color(1, 0.9f, 0.8f, 1)), ("SkinDark", "skin", new Color(0.4f, 0.25f, 0.1f, 1)),
 			("TopRed", "top", Color.red), ("TopGreen", "top", Color.green),
@@ -109,6 +109,22 @@ public static class Game
 			GameObject swatch = Make(name);
 			swatch.AddComponent<UISprite>().color = color;
 			swatch.AddComponent<ColorButton>().part = part;
+		}
+
+		InvDatabase database = Make("Database").AddComponent<InvDatabase>();
+		var items = new[] { ("Iron Helm", InvBaseItem.Slot.Head, 1, 5), ("Leather Vest", InvBaseItem.Slot.Body, 2, 6),
+			("Short Sword", InvBaseItem.Slot.Weapon, 3, 9), ("Steel Helm", InvBaseItem.Slot.Head, 5, 12) };
+		foreach (var (name, slot, min, max) in items)
+			database.items.Add(new InvBaseItem { name = name, slot = slot, minItemLevel = min, maxItemLevel = max });
+		InvEquipment equipment = dude.AddComponent<InvEquipment>();
+		dude.AddComponent<EquipItems>().itemIDs = new[] { 0, 2, 9 };
+		Make("RandomItem").AddComponent<EquipRandomItem>().equipment = equipment;
+		foreach (InvBaseItem.Slot slot in new[] { InvBaseItem.Slot.Head, InvBaseItem.Slot.Body, InvBaseItem.Slot.Weapon })
+		{
+			UIEquipmentSlot equipmentSlot = Make(slot + "Slot").AddComponent<UIEquipmentSlot>();
+			equipmentSlot.equipment = equipment;
+			equipmentSlot.slot = slot;
+			equipmentSlot.label = equipmentSlot.gameObject.AddComponent<UILabel>();
 		}
 	}
 
