@@ -231,9 +231,8 @@ namespace UnityEngine
 			building = true;
 			levels[level]();
 			building = false;
-			foreach (GameObject g in objects.Where(g => g.activeInHierarchy).ToList())
-				foreach (Component c in g.components.ToList())
-					Wake(c);
+			foreach (Component c in Object.FindObjectsOfType<Component>())
+				Wake(c);
 		}
 
 		internal static void Wake(Component c)
@@ -275,7 +274,7 @@ namespace UnityEngine
 
 		static void Pass(string message)
 		{
-			foreach (MonoBehaviour b in objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<MonoBehaviour>().ToList())
+			foreach (MonoBehaviour b in Object.FindObjectsOfType<MonoBehaviour>())
 			{
 				if (!b.awoken || !b.enabled || !b.gameObject.activeInHierarchy || !Alive(b)) continue;
 				if (message != "Start") Call(b, message);
@@ -289,7 +288,7 @@ namespace UnityEngine
 			frame++;
 			Pass("Start");
 			Pass("FixedUpdate");
-			foreach (Rigidbody body in objects.Where(g => g.activeInHierarchy).Select(g => g.rigidbody).Where(r => r != null).ToList())
+			foreach (Rigidbody body in Object.FindObjectsOfType<Rigidbody>())
 			{
 				body.velocity += new Vector3(0, -9.81f, 0) * Time.deltaTime;
 				body.transform.position += body.velocity * Time.deltaTime;
