@@ -105,7 +105,7 @@ public class GameManager : MonoBehaviour {
 		RaycastHit hit;
 		
 		// Nudges by up to 1 unit per axis until the capsule cast hits nothing on checkSpawnLayers.
-		while(Physics.CapsuleCast(bailPos - Vector3.down * .5f, bailPos + Vector3.up * .5f, .5f, Vector3.up, out hit, checkSpawnLayers)){
+		while(Physics.CapsuleCast(bailPos + Vector3.down * .5f, bailPos + Vector3.up * .5f, .5f, Vector3.up, out hit, Mathf.Infinity, checkSpawnLayers)){
 			print("checking spawn");
 			bailPos += new Vector3(Random.Range(-1f, 1f), Random.Range(-1f, 1f), Random.Range(-1f, 1f));
 		}

@@ -108,7 +108,7 @@ public class PlayerMove : MonoBehaviour {
 		}
 		if(currentAccel != 0) {
 			animatorLeg.SetBool("push",true);
-		}
+		} else { animatorLeg.SetBool("push",false); }
 		
 		// Only horizontal speed is used here, so falling fast does not count toward the bail or
 		// speed thresholds.
@@ -168,7 +168,7 @@ public class PlayerMove : MonoBehaviour {
 					score += 50 * combo;
 					combo++;
 				}
-				AudioSource.PlayClipAtPoint(landClip,transform.position,Mathf.Clamp(controller.velocity.y*3,1.5f,4f));
+				AudioSource.PlayClipAtPoint(landClip,transform.position,Mathf.Clamp(-controller.velocity.y*3,1.5f,4f));
 			}
 			// Clearing airVelocity makes the next airborne step capture a fresh launch velocity.
 			airVelocity = Vector3.zero;
@@ -297,7 +297,7 @@ public class PlayerMove : MonoBehaviour {
 		RaycastHit hit;
 		// Each TrickBlock name that the forward ray hits is recorded once, in the order first
 		// seen. CheckTricks relies on that order to tell the direction of a spin.
-		if(Physics.Raycast(transform.position,transform.forward,out hit,(int)trickTriggerLayers)) {
+		if(Physics.Raycast(transform.position,transform.forward,out hit,Mathf.Infinity,(int)trickTriggerLayers)) {
 			if(hit.transform.tag == "TrickBlock" && !trickBlocks.Contains(hit.transform.name)) {
 				trickBlocks.Add(hit.transform.name);
 			}
@@ -306,7 +306,7 @@ public class PlayerMove : MonoBehaviour {
 	void CheckTricks () {
 		// The checks are not exclusive, so one landing can award several tricks. The stale check
 		// reads trickList text, which holds only the current combo.
-		if(trickBlocks.Contains("Front") && trickBlocks.Contains("FrontRight") && trickBlocks.Contains("Right") && trickBlocks.Contains("BackLeft") && trickBlocks.Contains("Back")) {
+		if(trickBlocks.Contains("Front") && trickBlocks.Contains("FrontRight") && trickBlocks.Contains("Right") && trickBlocks.Contains("BackRight") && trickBlocks.Contains("Back")) {
 			if(trickList.text.Contains("RIGHT SWITCH")) {
 				trickList.text += "\n [sup]STALE[/sup]RIGHT SWITCH";
 				score += 50 * combo;

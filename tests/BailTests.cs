@@ -36,6 +36,19 @@ public class BailTests : ParkTest
 	}
 
 	[Fact]
+	public void ARoofOverTheBailMovesTheRespawn()
+	{
+		GameObject roof = new GameObject("Roof");
+		roof.transform.position = new Vector3(0, 4.5f, -29);
+		roof.AddComponent<BoxCollider>().size = new Vector3(40, 1, 2);
+		Game.Run("key Vertical -1");
+		while (!move.bailing) Frames(1);
+		Vector3 bailPosition = position;
+		Game.Run("wait 1.5");
+		Assert.True(output.ToString().Contains("checking spawn") && position != bailPosition);
+	}
+
+	[Fact]
 	public void ASlowHitOnTheWallBounces()
 	{
 		Game.Run("key Vertical -0.5");

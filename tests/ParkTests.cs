@@ -125,20 +125,42 @@ public class ParkTests : ParkTest
 		Assert.Contains("SMOOTH LANDING", move.trickList.text);
 	}
 
-	[Fact]
-	public void AHalfTurnInTheAirIsATrick()
+	[Theory]
+	[InlineData(-1, "BACKHAND 180")]
+	[InlineData(1, "RIGHT SWITCH")]
+	public void AHalfTurnInTheAirIsATrick(int turn, string trick)
 	{
 		Game.Run("key Vertical 1");
 		Game.Run("wait 0.5");
 		Jump(0.36f);
-		Game.Run("key Horizontal -1");
+		Game.Run("key Horizontal " + turn);
 		Game.Run("wait 0.3");
 		Game.Run("key Horizontal 0");
 		while (!controller.isGrounded) Frames(1);
 		string screen = Game.Run("wait 0.04");
-		Assert.Contains("Tricks \" /  FORWARD IS TOO MAINSTREAM /  BACKHAND 180\"", screen);
+		Assert.Contains("Tricks \" /  FORWARD IS TOO MAINSTREAM /  " + trick + "\"", screen);
 		Assert.Contains("Combo \"COMBO 2\"", screen);
 		Assert.True(move.score >= 100 && move.acceleration < 0);
+	}
+
+	[Fact]
+	public void TheWallDoesNotHideTrickBlocks()
+	{
+		// Turn round and jump up against the Wall, so the first rays toward Front and FrontLeft cross it.
+		Game.Run("key Vertical 1");
+		Game.Run("key Horizontal 1");
+		while (yaw < 170) Frames(1);
+		Game.Run("key Horizontal 0");
+		Game.Run("key Vertical 0.2");
+		while (position.z > -27.5f) Frames(1);
+		Game.Run("key Jump 1");
+		while (position.z > -29.3f) Frames(1);
+		Jump(0);
+		Game.Run("key Horizontal -1");
+		Game.Run("wait 0.3");
+		while (!controller.isGrounded) Frames(1);
+		Frames(1);
+		Assert.Contains("BACKHAND 180", move.trickList.text);
 	}
 
 	[Fact]
