@@ -254,7 +254,7 @@ public class PlayerMove : MonoBehaviour {
 	/// </summary>
 	void FaceFloorNormal () {
 		RaycastHit hit;
-		if(Physics.Raycast(transform.position,-Vector3.up,out hit,1.5f,(int)floorCheckLayers)) {
+		if(Physics.Raycast(transform.position,-Vector3.up,out hit,1.5f,floorCheckLayers)) {
 			surfaceRotation = Quaternion.FromToRotation(Vector3.up,hit.normal);
 
 			Quaternion wantedRotation = surfaceRotation * Quaternion.AngleAxis (transform.rotation.eulerAngles.y, Vector3.up);
@@ -297,7 +297,7 @@ public class PlayerMove : MonoBehaviour {
 		RaycastHit hit;
 		// Each TrickBlock name that the forward ray hits is recorded once, in the order first
 		// seen. CheckTricks relies on that order to tell the direction of a spin.
-		if(Physics.Raycast(transform.position,transform.forward,out hit,Mathf.Infinity,(int)trickTriggerLayers)) {
+		if(Physics.Raycast(transform.position,transform.forward,out hit,Mathf.Infinity,trickTriggerLayers)) {
 			if(hit.transform.tag == "TrickBlock" && !trickBlocks.Contains(hit.transform.name)) {
 				trickBlocks.Add(hit.transform.name);
 			}
