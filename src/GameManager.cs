@@ -44,22 +44,19 @@ public class GameManager : MonoBehaviour {
 	}
 	
 	public void UpgradeSpeed(){
-		float newSpeed = PlayerPrefs.GetFloat("speed");
 		// An unset key reads 0, so the first upgrade stores 0.007; jump grows by 0.01 and spin by
 		// 25.
-		PlayerPrefs.SetFloat("speed",newSpeed += .007f );		
+		PlayerPrefs.SetFloat("speed",PlayerPrefs.GetFloat("speed") + .007f );		
 		statsScreen.SetActive(false);
 	}
 	
 	public void UpgradeJump(){
-		float newSpeed = PlayerPrefs.GetFloat("jump");
-		PlayerPrefs.SetFloat("jump",newSpeed += .01f );		
+		PlayerPrefs.SetFloat("jump",PlayerPrefs.GetFloat("jump") + .01f );		
 		statsScreen.SetActive(false);
 	}	
 	
 	public void UpgradeSpin(){
-		float newSpeed = PlayerPrefs.GetFloat("spin");
-		PlayerPrefs.SetFloat("spin",newSpeed += 25 );		
+		PlayerPrefs.SetFloat("spin",PlayerPrefs.GetFloat("spin") + 25 );		
 		statsScreen.SetActive(false);
 	}	
 	
@@ -90,11 +87,9 @@ public class GameManager : MonoBehaviour {
 		yield return new WaitForSeconds(1.5f);
 		Destroy(dudez);
 		Destroy(bord);
-		Vector3 respawnPosition = GetRespawnPosition(player.position);
-		player.position = respawnPosition;
+		player.position = GetRespawnPosition(player.position);
 		// Only yaw is kept, so the rider respawns upright.
-		Vector3 rot = new Vector3(0, player.rotation.eulerAngles.y,0);
-		player.localEulerAngles = rot;
+		player.localEulerAngles = new Vector3(0, player.rotation.eulerAngles.y,0);
 		player.FindChild("Board").gameObject.SetActive(true);
 		dude.gameObject.SetActive(true);
 		playerMove.enabled = true;
